@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using Dymbrary;
 using Dymbrary.Extensions;
 
 namespace Bellabex.Modules

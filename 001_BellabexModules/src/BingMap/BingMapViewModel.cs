@@ -11,7 +11,7 @@ namespace Bellabex.Modules.BingMap {
         public static readonly double STARTING_ZOOM = 10;
         public static readonly Location STARTING_LOCATION = new Location(45.290814, 5.288467);
         
-        private readonly ObservableCollection<ThumbnailViewModel> _mProductPins;
+        private readonly ObservableCollection<ThumbnailViewModel> _mProductPins = new ObservableCollection<ThumbnailViewModel>();
         public ObservableCollection<ThumbnailViewModel> ProductPins { get { return _mProductPins; } }
         
         private Location _center;

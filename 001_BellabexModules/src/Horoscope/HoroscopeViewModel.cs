@@ -110,6 +110,7 @@ namespace Bellabex.Modules.Horoscope
             Task.Run(() => CachingHoroscope(reader));
 
             GetHoroscope(reader);
+            _dailyHoroscope.HoroscopeStatus = EHoroscopeStatus.Downloaded;
         }
 
         private void CachingHoroscope(XElement reader)

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
-using System.Windows.Annotations;
 using System.Windows.Controls;
-using System.Windows.Converters;
 using System.Globalization;
 using System.Windows.Threading;
 

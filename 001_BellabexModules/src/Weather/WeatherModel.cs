@@ -4,7 +4,6 @@ using System.Linq;
 using System.Resources;
 using System.Windows.Media;
 using Dymbrary.Localization;
-using Dymbrary.Unity;
 using Dymbrary.ViewModels;
 
 namespace Bellabex.Modules.Weather

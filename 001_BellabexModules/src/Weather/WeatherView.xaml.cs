@@ -32,6 +32,7 @@ namespace Bellabex.Modules.Weather
         public WeatherView()
         {
             ResourceManagerService.RegisterManager("WeatherResources", WeatherResources.ResourceManager, true);
+            Loaded += OnLoaded;
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)

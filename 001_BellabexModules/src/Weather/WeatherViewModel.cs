@@ -8,9 +8,7 @@ using System.Windows.Media;
 using System.Xml.Linq;
 using Dymbrary.Extensions;
 using Dymbrary.Localization;
-using Dymbrary.Unity;
 using Dymbrary.ViewModels;
-using Bellabex.Client.Services;
 using Bellabex.Resources;
 
 namespace Bellabex.Modules.Weather

@@ -5,12 +5,9 @@ using System.Windows;
 using System.Windows.Input;
 using Dymbrary.Extensions;
 using Dymbrary.Localization;
-using Dymbrary.Unity;
 using Dymbrary.ViewModels;
-using Bellabex.Client.Services;
 using System.Windows.Controls;
 using Xilium.CefGlue;
-using Xilium.CefGlue.WPF;
 
 namespace Bellabex.Modules.Webbrowser
 {

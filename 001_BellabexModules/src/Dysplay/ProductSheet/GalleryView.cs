@@ -55,6 +55,15 @@ namespace Bellabex.Modules.Dysplay.ProductSheet {
             gdPhoto = Template.FindName("gdPhoto", this) as Grid;
             lbPhotos = Template.FindName("lbPhotos", this) as ItemsControl;
             lbMini = Template.FindName("lbMini", this) as ListBox;
+            var btnPrevious = Template.FindName("btnPrevious", this) as UIElement;
+            if (btnPrevious != null)
+                btnPrevious.TouchDown += btnPrevious_TouchDown;
+            var btnNext = Template.FindName("btnNext", this) as UIElement;
+            if (btnNext != null)
+                btnNext.TouchDown += btnNext_TouchDown;
+            _zoomButton = Template.FindName("btnZoom", this) as UIElement;
+            if (_zoomButton != null)
+                _zoomButton.ManipulationCompleted += ZoomButtonOnManipulationCompleted;
             
             if(lbMini!=null) {
                 lbMini.SelectionChanged += list_SelectionChanged;

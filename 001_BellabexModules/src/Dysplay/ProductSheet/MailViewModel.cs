@@ -10,7 +10,6 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
     using System.Net;
     using System;
     using Dymbrary.Localization;
-    using Bellabex.Modules.Dysplay.Properties;
     using System.Windows.Media;
     using System.Windows;
 
@@ -30,6 +29,8 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
         }
 
         public Dictionary<ELanguage, string> HtmlDescriptions { get; set; }
+
+        public Dictionary<ELanguage, string> ProductNames { get; set; }
 
         public string MailBody
         {

@@ -6,7 +6,6 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
     using System.Windows.Input;
     using Dymbrary.Localization;
     using Dymbrary.ViewModels;
-    using Bellabex.Modules.Dysplay.Properties;
     using MapControl;
     using Prism.Commands;
     using System.Windows.Media;

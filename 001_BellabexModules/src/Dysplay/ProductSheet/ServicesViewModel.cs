@@ -10,7 +10,6 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
     using System.Threading;
     using System.Windows;
     using System.Windows.Markup;
-    using Bellabex.Modules.Dysplay.Properties;
     using Dymbrary.Models;
     using System.Windows.Media;
 
@@ -38,6 +37,8 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
         }
 
         public Dictionary<ELanguage, string> HtmlDescriptions { get; set; }
+
+        public Dictionary<ELanguage, string> ProductNames { get; set; }
 
         public bool HasFeatures
         {

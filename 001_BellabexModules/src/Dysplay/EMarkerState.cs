@@ -1,0 +1,8 @@
+namespace Bellabex.Modules.Dysplay
+{
+    public enum EMarkerState
+    {
+        Normal,
+        Selected
+    }
+}

@@ -1,0 +1,8 @@
+namespace Bellabex.Modules.SnowWeather
+{
+    public enum EButtonState
+    {
+        Normal,
+        MouseOver
+    }
+}

@@ -1,0 +1,11 @@
+namespace Bellabex.Modules.Weather
+{
+    /// <summary>
+    /// Widget uses the small icons, Hotely the large ones.
+    /// </summary>
+    public enum EWeatherMode
+    {
+        Widget,
+        Hotely
+    }
+}
