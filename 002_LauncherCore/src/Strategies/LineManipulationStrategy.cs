@@ -1,6 +1,6 @@
-using Norbezo.Extensions;
-using Norbezo.Models;
-using Norbezo.Utils;
+using Dymbrary.Extensions;
+using Dymbrary.Models;
+using Dymbrary.Utils;
 using Launcher.Core.DataManagers;
 using Launcher.Core.ViewModels;
 using Launcher.Core.ViewModels.MainScreens;
@@ -111,11 +111,11 @@ namespace Launcher.Core.Strategies {
 
                     //On passe a la category suivante quand on est arrivé à un certain seuil.
                     if (_translate.Y - _originTranslate > _threshold && _currentIndex > 0) {
-                        curCat.SelectionState = ESelectionState.Unselected;
-                        this.Data.Categories[_currentIndex - 1].SelectionState = ESelectionState.FullySelected;
+                        curCat.SelectionState = ESelectionState.NotSelected;
+                        this.Data.Categories[_currentIndex - 1].SelectionState = ESelectionState.Selected;
                     } else if (_translate.Y - _originTranslate < -_threshold && _currentIndex < this.Data.Categories.Count - 1) {
-                        curCat.SelectionState = ESelectionState.Unselected;
-                        this.Data.Categories[_currentIndex + 1].SelectionState = ESelectionState.FullySelected;
+                        curCat.SelectionState = ESelectionState.NotSelected;
+                        this.Data.Categories[_currentIndex + 1].SelectionState = ESelectionState.Selected;
                     } else {
                         // The per-category reset is queued on the dispatcher, so it runs after the
                         // synchronous FullySelected assignment on curCat below. curCat is skipped,
@@ -124,14 +124,14 @@ namespace Launcher.Core.Strategies {
                             Application.Current.Dispatcher.InvokeAsync(() => {
                                 var categoryViewModel = this.Data.Categories[index];
 
-                                if (categoryViewModel.SelectionState == ESelectionState.FullySelected
+                                if (categoryViewModel.SelectionState == ESelectionState.Selected
                                     && categoryViewModel != curCat) {
-                                    categoryViewModel.SelectionState = ESelectionState.Unselected;
+                                    categoryViewModel.SelectionState = ESelectionState.NotSelected;
                                 }
                             });
                         });
                         Parallel.For(0, Data.Categories.Count, actionForEachCat);
-                        curCat.SelectionState = ESelectionState.FullySelected;
+                        curCat.SelectionState = ESelectionState.Selected;
                     }
                 }
                 e.Handled = true;
@@ -250,7 +250,7 @@ namespace Launcher.Core.Strategies {
             _translate = new TranslateTransform(0, 360 - index * _offset);
             (ItemsControl.RenderTransform as TransformGroup).Children[0] = _translate;
                if (Data.CurrentCategory != null)
-                    Data.CurrentCategory.SelectionState = ESelectionState.Unselected;
+                    Data.CurrentCategory.SelectionState = ESelectionState.NotSelected;
                 if (Data.CurrentCategory != null)
                     Data.CurrentCategory.Disable();
                 
@@ -260,7 +260,7 @@ namespace Launcher.Core.Strategies {
                     Data.CurrentCategory.Enable();
             }
             if (Data.CurrentCategory != null)
-                Data.CurrentCategory.SelectionState = ESelectionState.FullySelected;
+                Data.CurrentCategory.SelectionState = ESelectionState.Selected;
 
             _isAnimating = true;
 

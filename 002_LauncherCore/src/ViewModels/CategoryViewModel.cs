@@ -172,8 +172,9 @@ namespace Launcher.Core.ViewModels
 
             await Task.Delay(100);
 
-            // Uses the field, not the property; CurrentApplication must be non-null here.
-            _currentApplication.LineTouchUpCommand = new DelegateCommand(OnTouchUp);
+            // Uses the field, not the property; a category with no program has no tile to re-arm.
+            if (_currentApplication != null)
+                _currentApplication.LineTouchUpCommand = new DelegateCommand(OnTouchUp);
         }
 
         /// <summary>
@@ -197,9 +198,9 @@ namespace Launcher.Core.ViewModels
                 app.LineTouchUpCommand = null;
                 app.IsEnabled = true;
             }
-            // Only the current tile gets a command again; CurrentApplication must be set before
-            // Enable is called.
-            _currentApplication.LineTouchUpCommand = new DelegateCommand(() => { _currentApplication.OnTouchUp(); });
+            // Only the current tile, when the category has one, gets a command again.
+            if (_currentApplication != null)
+                _currentApplication.LineTouchUpCommand = new DelegateCommand(() => { _currentApplication.OnTouchUp(); });
             _isDisabled = false;
         }
 

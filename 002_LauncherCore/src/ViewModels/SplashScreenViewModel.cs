@@ -1,17 +1,14 @@
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Windows;
-using Norbezo.Archive;
-using Norbezo.UiElements;
-using Norbezo.Utils;
+using Dymbrary.Archive;
+using Dymbrary.Utils;
 using Bellabex.LicenseCheck;
 using Bellabex.LicenseCheck.Rights;
 using Bellabex.Modules.SplashScreen.Models;
-using Launcher.Core.Properties;
 using Launcher.Core.Resources;
 
 namespace Launcher.Core.ViewModels

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Norbezo.ViewModels;
 using Launcher.Core.DataManagers;
 using Launcher.Core.ViewModels.MainScreens;
 

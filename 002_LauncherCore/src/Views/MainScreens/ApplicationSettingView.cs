@@ -4,9 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using Norbezo.UiElements.DataLists;
-using Norbezo.Utils;
-using Norbezo.ViewModels;
+using Dymbrary.UiElements.DataLists;
+using Dymbrary.Utils;
 using Launcher.Core.ViewModels.MainScreens;
 
 // ReSharper disable once CheckNamespace

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Norbezo.ViewModels;
 using Launcher.Core.DataManagers;
 using Launcher.Core.ViewModels.MainScreens;
 

@@ -1,0 +1,8 @@
+namespace Launcher.Core.Models
+{
+    public enum EDirection
+    {
+        LEFT,
+        RIGHT
+    }
+}
