@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ModulesHost
+{
+    public partial class App : Application
+    {
+    }
+}
