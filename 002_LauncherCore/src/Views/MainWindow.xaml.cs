@@ -55,7 +55,7 @@ namespace Launcher.Core.Views
             _popupTimer.Tick += (s, e) =>
             {
                 _popupTimer.Stop();
-                PopupBorder.Visibility = Visibility.Collapsed;
+                MessagePopup.IsOpen = false;
             };
             LauncherAggregator.Instance.GetEvent<PopupEvent>().Subscribe(args => Dispatcher.BeginInvoke(new Action(() => ShowPopup(args))));
 
@@ -98,7 +98,7 @@ namespace Launcher.Core.Views
         {
             PopupText.Text = args.Message;
             PopupBorder.Background = args.Background ?? _popupBackground;
-            PopupBorder.Visibility = Visibility.Visible;
+            MessagePopup.IsOpen = true;
             _popupTimer.Stop();
             _popupTimer.Interval = TimeSpan.FromSeconds(args.ActiveTime);
             _popupTimer.Start();
@@ -117,7 +117,8 @@ namespace Launcher.Core.Views
         private void SettingsButton_OnClick(object sender, RoutedEventArgs e)
         {
             new SettingsWindow { Owner = this }.ShowDialog();
-            ShowCategories();
+            // After the categories' containers follow the changes.
+            Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(ShowCategories));
         }
 
         #region Manipulation

@@ -42,8 +42,7 @@ namespace Launcher.Core.Views.UiElements
         public CategoryView()
         {
             DataContextChanged += OnDataContextChanged;
-            TouchUp += (sender, e) => OnTileTapped(e.OriginalSource);
-            MouseLeftButtonUp += (sender, e) => OnTileTapped(e.OriginalSource);
+            OnTap(this, e => OnTileTapped(e.OriginalSource));
         }
 
         public override void OnApplyTemplate()
@@ -53,10 +52,10 @@ namespace Launcher.Core.Views.UiElements
             ApplicationsItemsControl = Template.FindName("ApplicationsItemsControl", this) as ItemsControl;
             var previous = Template.FindName("PreviousApplication", this) as UIElement;
             if (previous != null)
-                previous.MouseLeftButtonUp += (sender, e) => Navigate(EDirection.LEFT, e);
+                OnTap(previous, e => Navigate(EDirection.LEFT, e));
             var next = Template.FindName("NextApplication", this) as UIElement;
             if (next != null)
-                next.MouseLeftButtonUp += (sender, e) => Navigate(EDirection.RIGHT, e);
+                OnTap(next, e => Navigate(EDirection.RIGHT, e));
 
             // The panel exists once the items control has generated its template.
             Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(() =>
@@ -109,6 +108,20 @@ namespace Launcher.Core.Views.UiElements
         }
 
         #endregion
+
+        /// <summary>
+        /// A touch, or a click of a real mouse: a mouse event promoted from a touch is left out, so
+        /// one tap acts once.
+        /// </summary>
+        private static void OnTap(UIElement element, Action<RoutedEventArgs> action)
+        {
+            element.TouchUp += (sender, e) => action(e);
+            element.MouseLeftButtonUp += (sender, e) =>
+            {
+                if (e.StylusDevice == null)
+                    action(e);
+            };
+        }
 
         private void Navigate(EDirection direction, RoutedEventArgs e)
         {
