@@ -30,13 +30,14 @@ namespace Dymbrary.Utils
 
         /// <summary>
         /// Animates the transform "to", which target already renders, from the position of "from"
-        /// to its own, then calls completed.
+        /// to its own, then calls completed. The animation lets go at its end, so later changes to
+        /// "to" show.
         /// </summary>
         public static void AnimateTranslation(this TranslateTransform from, TranslateTransform to, double seconds, IEasingFunction easing, UIElement target, Action completed)
         {
             var duration = new Duration(TimeSpan.FromSeconds(seconds));
-            var x = new DoubleAnimation(from.X, to.X, duration) { EasingFunction = easing };
-            var y = new DoubleAnimation(from.Y, to.Y, duration) { EasingFunction = easing };
+            var x = new DoubleAnimation(from.X, to.X, duration, FillBehavior.Stop) { EasingFunction = easing };
+            var y = new DoubleAnimation(from.Y, to.Y, duration, FillBehavior.Stop) { EasingFunction = easing };
             x.Completed += (s, e) => completed?.Invoke();
             to.BeginAnimation(TranslateTransform.XProperty, x);
             to.BeginAnimation(TranslateTransform.YProperty, y);

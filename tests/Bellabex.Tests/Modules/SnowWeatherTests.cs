@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http;
 using Bellabex.Modules.SnowWeather;
 using Xunit;
 
@@ -39,12 +41,22 @@ namespace Bellabex.Tests.Modules
         [Fact]
         public void FailedRead_ShowsLoader()
         {
-            var viewModel = new SnowWeatherViewModel();
-            Assert.True(viewModel.IsLoaded);
+            // The feed's request goes to a closed port of this machine, so the read fails here.
+            var proxy = HttpClient.DefaultProxy;
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+            try
+            {
+                var viewModel = new SnowWeatherViewModel();
+                Assert.True(viewModel.IsLoaded);
 
-            viewModel.UpdateModule(new SnowWeatherUpdateParameters());
+                viewModel.UpdateModule(new SnowWeatherUpdateParameters());
 
-            Assert.False(viewModel.IsLoaded);
+                Assert.False(viewModel.IsLoaded);
+            }
+            finally
+            {
+                HttpClient.DefaultProxy = proxy;
+            }
         }
     }
 }

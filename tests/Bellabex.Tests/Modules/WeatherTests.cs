@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Bellabex.Modules.Weather;
 using Xunit;
 
@@ -14,7 +15,11 @@ namespace Bellabex.Tests.Modules
         [InlineData(350, "N")]
         public void DegToCompass_RoundsToNearestPoint(double degrees, string point)
         {
-            Assert.Equal(point, new WeatherViewModel().DegToCompass(degrees));
+            // Made without its constructor, which subscribes to the locale switch: the handler
+            // needs WPF's Color, absent where these tests run, and would break the language tests.
+            var viewModel = (WeatherViewModel)RuntimeHelpers.GetUninitializedObject(typeof(WeatherViewModel));
+
+            Assert.Equal(point, viewModel.DegToCompass(degrees));
         }
     }
 }
