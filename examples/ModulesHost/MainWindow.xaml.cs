@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Threading;
 using Bellabex.Modules.Dysplay;
 using Bellabex.Modules.Dysplay.Events;
 using Bellabex.Modules.Dysplay.ProductSheet;
@@ -21,16 +20,19 @@ using Prism.Events;
 namespace ModulesHost
 {
     /// <summary>
-    /// Shows each module once, in tabs. The folder given on the command line fills the book reader,
-    /// the gallery (its images and .mp4 videos), the PDFs and the media player.
+    /// Shows the modules that have a view, each once, in tabs: weather and snow weather (read from
+    /// the stand-in feeds in Feeds/), book reader, product-sheet views, media player and a web
+    /// link. The folder given on the command line fills the book reader, the gallery (its images
+    /// and .mp4 videos), the PDFs and the media player.
     /// </summary>
     public partial class MainWindow : Window
     {
         public MainWindow()
         {
             InitializeComponent();
-            // A module whose feed cannot be read throws on the UI thread; the host reports it.
-            Application.Current.DispatcherUnhandledException += OnUnhandledException;
+            var feeds = Path.Combine(AppContext.BaseDirectory, "Feeds");
+            WeatherViewModel.FeedUrl = Path.Combine(feeds, "weather-{0}.xml");
+            SnowWeatherViewModel.FeedUrl = Path.Combine(feeds, "snow.xml");
 
             var args = Environment.GetCommandLineArgs();
             var folder = args.Length > 1 ? args[1] : null;
@@ -89,12 +91,6 @@ namespace ModulesHost
         private void AddTab(string header, UIElement content)
         {
             Tabs.Items.Add(new TabItem { Header = header, Content = content });
-        }
-
-        private void OnUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
-        {
-            Status.Text = "Erreur : " + e.Exception.Message;
-            e.Handled = true;
         }
     }
 }

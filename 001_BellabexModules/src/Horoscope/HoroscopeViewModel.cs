@@ -105,11 +105,11 @@ namespace Bellabex.Modules.Horoscope
 
             var reader = XElement.Load(urlRessFeed);
 
-            // Caching runs in the background while GetHoroscope fills the signs; the caching loops
-            // read ZodiacSigns by index, so they depend on those signs being present in time.
+            // The signs are filled first, because the caching loops read ZodiacSigns by index;
+            // the caching then runs in the background.
+            GetHoroscope(reader);
             Task.Run(() => CachingHoroscope(reader));
 
-            GetHoroscope(reader);
             _dailyHoroscope.HoroscopeStatus = EHoroscopeStatus.Downloaded;
         }
 

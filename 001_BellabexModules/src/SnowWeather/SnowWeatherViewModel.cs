@@ -50,6 +50,11 @@ namespace Bellabex.Modules.SnowWeather
         private string _snowDepthHigh;
         private string _commGene;
 
+        /// <summary>
+        /// Address of the snow feed.
+        /// </summary>
+        public static string FeedUrl { get; set; } = "http://wcf.tourinsoft.com/Syndication/YOUR_ACCOUNT/YOUR_FEED_ID/Objects?$filter=substringof('YOUR_STATION_ID',STATION)";
+
         public EButtonState InfoButtonState
         {
             get { return _infoButtonState; }
@@ -475,7 +480,7 @@ namespace Bellabex.Modules.SnowWeather
             
                 // Network read runs on the calling thread. Any failure here or below lands in the
                 // catch and only sets IsLoaded to false, leaving the previous values on screen.
-                var xmlReader = XmlReader.Create("http://wcf.tourinsoft.com/Syndication/YOUR_ACCOUNT/YOUR_FEED_ID/Objects?$filter=substringof('YOUR_STATION_ID',STATION)");
+                var xmlReader = XmlReader.Create(FeedUrl);
 
                 var feed = SyndicationFeed.Load(xmlReader);
 

@@ -62,6 +62,11 @@ namespace Bellabex.Modules.Weather
 
         public EWeatherMode Mode { get; set; }
 
+        /// <summary>
+        /// Address of the weather feed; {0} is the escaped location.
+        /// </summary>
+        public static string FeedUrl { get; set; } = "https://query.yahooapis.com/v1/public/yql?q=select%20*%20from%20weather.forecast%20where%20woeid%20in%20(select%20woeid%20from%20geo.places(1)%20where%20text%3D%22{0}%22)&format=xml&env=store%3A%2F%2Fdatatables.org%2Falltableswithkeys";
+
         #endregion
 
         [ImportingConstructor]
@@ -116,7 +121,7 @@ namespace Bellabex.Modules.Weather
             ForecastWeathers = new ObservableCollection<WeatherModel>();
 
             // get yahoo xml document
-            string url = String.Format("https://query.yahooapis.com/v1/public/yql?q=select%20*%20from%20weather.forecast%20where%20woeid%20in%20(select%20woeid%20from%20geo.places(1)%20where%20text%3D%22{0}%22)&format=xml&env=store%3A%2F%2Fdatatables.org%2Falltableswithkeys", location);
+            string url = String.Format(FeedUrl, location);
             var xDoc = XDocument.Load(url);
             var weatherNamespace = (XNamespace)"http://xml.weather.yahoo.com/ns/rss/1.0";
 

@@ -1,12 +1,14 @@
-using System.Net;
-using System.Net.Http;
+using System;
+using System.IO;
+using System.Linq;
 using Bellabex.Modules.SnowWeather;
 using Xunit;
 
 namespace Bellabex.Tests.Modules
 {
     /// <summary>
-    /// M2: the widget's buttons move between its panels; a failed feed read shows the loader.
+    /// M2: the widget's buttons move between its panels; the feed fills the widget and a failed
+    /// read shows the loader.
     /// </summary>
     public class SnowWeatherTests
     {
@@ -39,23 +41,33 @@ namespace Bellabex.Tests.Modules
         }
 
         [Fact]
-        public void FailedRead_ShowsLoader()
+        public void Feed_FillsWidget_AndFailedReadShowsLoader()
         {
-            // The feed's request goes to a closed port of this machine, so the read fails here.
-            var proxy = HttpClient.DefaultProxy;
-            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+            var feedUrl = SnowWeatherViewModel.FeedUrl;
             try
             {
                 var viewModel = new SnowWeatherViewModel();
-                Assert.True(viewModel.IsLoaded);
+                SnowWeatherViewModel.FeedUrl = Path.Combine(AppContext.BaseDirectory, "Feeds", "snow.xml");
 
                 viewModel.UpdateModule(new SnowWeatherUpdateParameters());
+
+                Assert.True(viewModel.IsLoaded);
+                Assert.Equal(-4, viewModel.Temperature);
+                Assert.Equal("-11°", viewModel.ApparentTemperatureHigh);
+                Assert.Equal("25km/h", viewModel.WindSpeed);
+                Assert.Equal("120cm", viewModel.SnowDepthHigh);
+                Assert.Equal("Bonnes conditions de ski", viewModel.CommGene);
+                Assert.EndsWith("64x64/partly-cloud-day.png", viewModel.ImageSource64);
+                Assert.EndsWith("32x32/snow.png", viewModel.MiniForecast.Single().Icon);
+
+                SnowWeatherViewModel.FeedUrl = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+                viewModel.UpdateModule();
 
                 Assert.False(viewModel.IsLoaded);
             }
             finally
             {
-                HttpClient.DefaultProxy = proxy;
+                SnowWeatherViewModel.FeedUrl = feedUrl;
             }
         }
     }

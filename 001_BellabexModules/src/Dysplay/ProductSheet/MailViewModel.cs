@@ -22,6 +22,13 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
 
         private string _mailBody;
 
+        /// <summary>
+        /// The mail server that SendEmail uses.
+        /// </summary>
+        public static string SmtpHost { get; set; } = "smtp.mailserver.example";
+
+        public static int SmtpPort { get; set; } = 25;
+
         public string HtmlFile
         {
             get { return _htmlFile; }
@@ -211,8 +218,8 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
             {
                 var smtpClient = new SmtpClient
                 {
-                    Host = "smtp.mailserver.example",
-                    Port = 25,
+                    Host = SmtpHost,
+                    Port = SmtpPort,
                     UseDefaultCredentials = false,
                     Credentials = new NetworkCredential("<smtp-user>", "<smtp-password>"),
                 };

@@ -26,6 +26,8 @@ namespace Bellabex.Modules.PdfReader.View
         private void NextPdf_TouchDown(object sender, TouchEventArgs e)
         {
             AnimateNext();
+            // Handled, so WPF does not promote the touch to a mouse-down that turns again.
+            e.Handled = true;
         }
 
         /// <summary>
@@ -43,6 +45,8 @@ namespace Bellabex.Modules.PdfReader.View
         private void PreviousPdf_TouchDown(object sender, TouchEventArgs e)
         {
             AnimatePrevious();
+            // Handled, so WPF does not promote the touch to a mouse-down that turns again.
+            e.Handled = true;
         }
 
         /// <summary>
