@@ -86,7 +86,7 @@ namespace Launcher.Core.Strategies
             }
 
             // Checks to see if the card has moved
-            if(Math.Abs(e.CumulativeManipulation.Translation.X) > DataWrapper.TapTolerance &&
+            if(Math.Abs(e.CumulativeManipulation.Translation.X) > DataWrapper.TapTolerance ||
                Math.Abs(e.CumulativeManipulation.Translation.Y) > DataWrapper.TapTolerance )
             {
                 if(_currentCategory != null)

@@ -19,8 +19,8 @@ using System.Windows.Media.Animation;
 namespace Launcher.Core.Strategies
 {
     /// <summary>
-    /// Pages categories by the container height kept in _offset; a drag beyond a quarter of that
-    /// height selects the neighbour.
+    /// Pages categories, which stand side by side, by the container width kept in _offset; a drag
+    /// beyond a quarter of that width selects the neighbour.
     /// </summary>
     public class HotelyManipulationStrategy : AbstractManipulationStrategy
     {
@@ -61,9 +61,9 @@ namespace Launcher.Core.Strategies
 
                 _translate = new TranslateTransform(0, 360);
 
-                _offset = container.ActualHeight;
+                _offset = container.ActualWidth;
 
-                // One quarter of a page; for example a 400-high container gives 100.
+                // One quarter of a page; for example a 400-wide container gives 100.
                 _threshold = _offset / 4;
 
                 ItemsControl.RenderTransform = new TransformGroup();
@@ -197,7 +197,7 @@ namespace Launcher.Core.Strategies
             if(_horizontalMove == false)
                 return;
 
-            // Same quarter-page rule as the live threshold, e.g. 100 for a 400-high page.
+            // Same quarter-page rule as the live threshold, e.g. 100 for a 400-wide page.
             var middle = _offset / 4;
 
             // The Y test compares against the X baseline, so it fires whenever _translate.Y

@@ -118,7 +118,7 @@ namespace Launcher.Core.Strategies {
                         this.Data.Categories[_currentIndex + 1].SelectionState = ESelectionState.Selected;
                     } else {
                         // The per-category reset is queued on the dispatcher, so it runs after the
-                        // synchronous FullySelected assignment on curCat below. curCat is skipped,
+                        // synchronous Selected assignment on curCat below. curCat is skipped,
                         // so it keeps its state.
                         Action<int> actionForEachCat = new Action<int>((index) => {
                             Application.Current.Dispatcher.InvokeAsync(() => {
@@ -204,7 +204,9 @@ namespace Launcher.Core.Strategies {
 
                     var appElement = _currentCategory.ApplicationsItemsControl.ItemContainerGenerator.ContainerFromItem(Data.CurrentCategory.CurrentApplication) as FrameworkElement;
 
-                    var coordBounds = appElement.TransformToVisual(e.ManipulationContainer as Visual).TransformBounds(new Rect(0, 0, appElement.ActualWidth, appElement.ActualHeight));
+                    // No tile when the category has no current program: an empty rectangle, which no
+                    // tap falls in.
+                    var coordBounds = appElement == null ? Rect.Empty : appElement.TransformToVisual(e.ManipulationContainer as Visual).TransformBounds(new Rect(0, 0, appElement.ActualWidth, appElement.ActualHeight));
 
                     if (appX >= coordBounds.Left && appX <= coordBounds.Right && appY >= coordBounds.Top && appY <= coordBounds.Bottom)
                         if (Data.CurrentCategory.CurrentApplication.LineTouchUpCommand != null)

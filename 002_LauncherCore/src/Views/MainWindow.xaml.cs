@@ -4,12 +4,14 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Dymbrary.Extensions;
 using Launcher.Core.DataManagers;
 using Launcher.Core.Events;
 using Launcher.Core.Helpers;
 using Launcher.Core.Strategies;
 using Launcher.Core.ViewModels.MainScreens;
 using Launcher.Core.Views.MainScreens;
+using Launcher.Core.Views.UiElements;
 
 namespace Launcher.Core.Views
 {
@@ -64,16 +66,17 @@ namespace Launcher.Core.Views
         }
 
         /// <summary>
-        /// Gives each category its first program as current when it has none yet, then sets the
-        /// strategy on the categories and scrolls to the current one.
+        /// Gives each category its first program as current when it has none yet or its current one
+        /// left it in the settings, then sets the strategy on the categories and scrolls to the
+        /// current one.
         /// </summary>
         private void ShowCategories()
         {
             foreach (var category in ViewModel.Categories)
             {
                 category.Initialize();
-                if (category.CurrentApplication == null && category.Applications.Count > 0)
-                    category.CurrentApplication = category.Applications[0];
+                if (!category.Applications.Contains(category.CurrentApplication))
+                    category.CurrentApplication = category.Applications.Count > 0 ? category.Applications[0] : null;
             }
             _strategyStarted = ViewModel.Categories.Count > 0;
             if (!_strategyStarted)
@@ -141,10 +144,22 @@ namespace Launcher.Core.Views
                 _strategy.ManipulationInertia(e);
         }
 
+        /// <summary>
+        /// WPF captures each touch to the stage for its manipulation, so a tap on a category's
+        /// arrow or tile is found here, at the manipulation's origin.
+        /// </summary>
         private void Stage_OnManipulationCompleted(object sender, ManipulationCompletedEventArgs e)
         {
             if (_strategyStarted)
                 _strategy.ManipulationCompleted(e);
+            if (!e.TotalManipulation.IsTap())
+                return;
+            var origin = ((UIElement)e.ManipulationContainer).TranslatePoint(e.ManipulationOrigin, Stage);
+            var source = Stage.InputHitTest(origin) as Visual;
+            var element = source;
+            while (element != null && !(element is CategoryView))
+                element = VisualTreeHelper.GetParent(element) as Visual;
+            (element as CategoryView)?.Tap(source, e);
         }
 
         #endregion

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Media.Animation;
 using Dymbrary.UiElements.Panels;
 using Dymbrary.Utils;
@@ -34,6 +35,9 @@ namespace Launcher.Core.Views.UiElements
 
         #endregion
 
+        private UIElement _previousApplication;
+        private UIElement _nextApplication;
+
         static CategoryView()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(CategoryView), new FrameworkPropertyMetadata(typeof(CategoryView)));
@@ -42,7 +46,7 @@ namespace Launcher.Core.Views.UiElements
         public CategoryView()
         {
             DataContextChanged += OnDataContextChanged;
-            OnTap(this, e => OnTileTapped(e.OriginalSource));
+            OnClick(this, e => OnTileTapped(e.OriginalSource));
         }
 
         public override void OnApplyTemplate()
@@ -50,12 +54,12 @@ namespace Launcher.Core.Views.UiElements
             base.OnApplyTemplate();
 
             ApplicationsItemsControl = Template.FindName("ApplicationsItemsControl", this) as ItemsControl;
-            var previous = Template.FindName("PreviousApplication", this) as UIElement;
-            if (previous != null)
-                OnTap(previous, e => Navigate(EDirection.LEFT, e));
-            var next = Template.FindName("NextApplication", this) as UIElement;
-            if (next != null)
-                OnTap(next, e => Navigate(EDirection.RIGHT, e));
+            _previousApplication = Template.FindName("PreviousApplication", this) as UIElement;
+            if (_previousApplication != null)
+                OnClick(_previousApplication, e => Navigate(EDirection.LEFT, e));
+            _nextApplication = Template.FindName("NextApplication", this) as UIElement;
+            if (_nextApplication != null)
+                OnClick(_nextApplication, e => Navigate(EDirection.RIGHT, e));
 
             // The panel exists once the items control has generated its template.
             Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(() =>
@@ -110,17 +114,33 @@ namespace Launcher.Core.Views.UiElements
         #endregion
 
         /// <summary>
-        /// A touch, or a click of a real mouse: a mouse event promoted from a touch is left out, so
-        /// one tap acts once.
+        /// A click of a real mouse: a mouse event promoted from a touch is left out, because the
+        /// main window hands touch taps to Tap, so one tap acts once.
         /// </summary>
-        private static void OnTap(UIElement element, Action<RoutedEventArgs> action)
+        private static void OnClick(UIElement element, Action<RoutedEventArgs> action)
         {
-            element.TouchUp += (sender, e) => action(e);
             element.MouseLeftButtonUp += (sender, e) =>
             {
                 if (e.StylusDevice == null)
                     action(e);
             };
+        }
+
+        /// <summary>
+        /// A touch tap that the main window found on this category: an arrow navigates, a tile
+        /// outside Line mode runs its command.
+        /// </summary>
+        public void Tap(DependencyObject source, RoutedEventArgs e)
+        {
+            for (var element = source as Visual; element != null && element != this; element = VisualTreeHelper.GetParent(element) as Visual)
+            {
+                if (element == _previousApplication || element == _nextApplication)
+                {
+                    Navigate(element == _previousApplication ? EDirection.LEFT : EDirection.RIGHT, e);
+                    return;
+                }
+            }
+            OnTileTapped(source);
         }
 
         private void Navigate(EDirection direction, RoutedEventArgs e)
