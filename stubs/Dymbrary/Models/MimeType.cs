@@ -4,7 +4,6 @@ namespace Dymbrary.Models
     public enum EMimeType
     {
         Image_jpeg,
-        Image_png,
         Video_mp4,
         Application_pdf
     }

@@ -4,8 +4,7 @@ namespace Xilium.CefGlue
 {
     public enum CefProcessId
     {
-        Browser,
-        Renderer
+        Browser
     }
 
     public abstract class CefApp

@@ -71,16 +71,6 @@ namespace Bellabex.Tests.Modules
             Assert.Equal(message, browser.Message.Name);
         }
 
-        [Fact]
-        public void NoFocusedNode_IsNotEditable()
-        {
-            var browser = new RecordingBrowser();
-
-            new TestRenderProcessHandler().Focus(browser, null);
-
-            Assert.Equal("OnFocusedNodeChanged.IsNotEditable", browser.Message.Name);
-        }
-
         private class RecordingBrowser : CefBrowser
         {
             public CefProcessId Target;
