@@ -363,16 +363,16 @@ namespace Bellabex.Modules
                 StatePlayback = Playback.Paused;
                 _videoElement.Pause();
                 _timerVideoTime.Stop();
-                // The step is a fraction of the track width. For example, 30 px on a 300 px slider
-                // adds 0.1.
-                _videoSlider.Value += e.DeltaManipulation.Translation.X / _videoSlider.ActualWidth;
+                // The step is a fraction of the track width, scaled to Maximum. For example, 30 px
+                // on a 300 px slider adds 1 with Maximum 10.
+                _videoSlider.Value += e.DeltaManipulation.Translation.X / _videoSlider.ActualWidth * _videoSlider.Maximum;
                 e.Handled = true;
             }
         }
 
         /// <summary>
-        /// A tap seeks to the touched point. For example, 150 px into a 600 px track gives 0.25,
-        /// which on a 200 s clip is 50 s.
+        /// A tap seeks to the touched point and plays from there. For example, 150 px into a 600 px
+        /// track gives 0.25, which on a 200 s clip is 50 s, and 2.5 on a slider with Maximum 10.
         /// </summary>
         private void VideoSlider_OnManipulationCompleted(object sender, ManipulationCompletedEventArgs e)
         {
@@ -388,8 +388,9 @@ namespace Bellabex.Modules
                     _videoElement.Pause();
                     _timerVideoTime.Stop();
                     var value = (mouseX - trackRect.Left) / (trackRect.Right - trackRect.Left);
-                    _videoSlider.Value = value;
+                    _videoSlider.Value = value * _videoSlider.Maximum;
                     _videoElement.Position = TimeSpan.FromSeconds((value * _totalTime.TotalSeconds));
+                    StatePlayback = Playback.Playing;
                     _videoElement.Play();
                     _timerVideoTime.Start();
                 }

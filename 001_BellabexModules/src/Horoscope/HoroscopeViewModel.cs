@@ -58,10 +58,11 @@ namespace Bellabex.Modules.Horoscope
             if (!_isInitialized) return;
             ELanguage language;
             var output = Dymbrary.Models.ELanguageExtensions.TryParse(e.NewLocale.Name, out language);
-            // Reads the cached file for today and the new language, such as "20240101-en"; the
-            // file must exist or the load throws.
-            if (output)
-                GetDescription(XElement.Load(Path.GetTempPath() + @"\Bellabex\Hotelly\Horoscope\" + DateTime.Now.ToString("yyyyMMdd") + "-" + language.ToString().ToLower()));
+            // Reads the cached file for today and the new language, such as "20240101-en"; without
+            // that file the descriptions stay as they are.
+            var cacheFile = Path.GetTempPath() + @"\Bellabex\Hotelly\Horoscope\" + DateTime.Now.ToString("yyyyMMdd") + "-" + language.ToString().ToLower();
+            if (output && File.Exists(cacheFile))
+                GetDescription(XElement.Load(cacheFile));
         }
 
         public ZodiacSign SelectedZodiacSign
@@ -164,8 +165,7 @@ namespace Bellabex.Modules.Horoscope
         }
 
         /// <summary>
-        /// Only the first pubDate is used. Signs are appended, not replaced, so calling this twice
-        /// doubles the list.
+        /// Only the first pubDate is used. The signs replace those of an earlier load.
         /// </summary>
         private void GetHoroscope(XElement reader)
         {
@@ -177,6 +177,7 @@ namespace Bellabex.Modules.Horoscope
             }
             var size = reader.Descendants(MAIN_TAG).Elements(SIGN_TAG).Count();
             var items = reader.Descendants(MAIN_TAG).Elements(SIGN_TAG).ToList();
+            _dailyHoroscope.ZodiacSigns.Clear();
             // The item order in the feed decides the sign: index 0 is Aries through index 11
             // Pisces.
             for (var i = 0; i < size; i++)
@@ -264,6 +265,9 @@ namespace Bellabex.Modules.Horoscope
             _isInitialized = false;
             var reader = XElement.Load(urlRessFeed);
             GetHoroscope(reader);
+            // The selected sign is taken again from the new list, so it shows the new text.
+            if (SelectedZodiacSign != null)
+                OnZodiacSelection(SelectedZodiacSign.Sign);
             CachingHoroscope(reader);
             _isInitialized = true;
             return null;

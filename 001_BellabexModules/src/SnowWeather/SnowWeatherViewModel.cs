@@ -480,7 +480,7 @@ namespace Bellabex.Modules.SnowWeather
             
                 // Network read runs on the calling thread. Any failure here or below lands in the
                 // catch and only sets IsLoaded to false, leaving the previous values on screen.
-                var xmlReader = XmlReader.Create(FeedUrl);
+                using var xmlReader = XmlReader.Create(FeedUrl);
 
                 var feed = SyndicationFeed.Load(xmlReader);
 
@@ -534,8 +534,8 @@ namespace Bellabex.Modules.SnowWeather
                 // machine's culture or this throws.
                 DateTime chuteDate = Convert.ToDateTime(dateChute.Value);
 
-                // Whole days since the last snowfall. Example: a fall 3.5 days ago gives diff.Days
-                // = 3 and the text "<3 jours".
+                // Days since the last snowfall, rounded up. Example: a fall 3.5 days ago gives the
+                // text "<4 jours".
                 TimeSpan diff = DateTime.Now - chuteDate;
                 
                 CommGene = skiTitleAttr.Value;
@@ -562,7 +562,7 @@ namespace Bellabex.Modules.SnowWeather
 
                 SnowQuality = qualneige.Value;
 
-                SnowDepthLast48h = "<" + diff.Days + " jours";
+                SnowDepthLast48h = "<" + Math.Ceiling(diff.TotalDays) + " jours";
 
                 //* MiniForecast
                 var time = DateTime.Now.AddDays(1);

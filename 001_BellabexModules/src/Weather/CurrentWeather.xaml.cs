@@ -9,6 +9,8 @@ namespace Bellabex.Modules.Weather
     public class CurrentWeather : Control
     {
         public TextBlock Date;
+
+        private DispatcherTimer _dateTimer;
         
         static CurrentWeather()
         {
@@ -25,7 +27,9 @@ namespace Bellabex.Modules.Weather
             Date = Template.FindName("Date", this) as TextBlock;
 
             Date.Text = DateTime.Now.ToString("dddd dd MMMM", CultureInfo.CurrentCulture);
-            var dispatcherTimer = new DispatcherTimer();
+            // A template applied again replaces the timer of the previous one.
+            _dateTimer?.Stop();
+            var dispatcherTimer = _dateTimer = new DispatcherTimer();
             dispatcherTimer.Tick += (sender, args) =>
             {
                 Date.Text = DateTime.Now.ToString("dddd dd MMMM", CultureInfo.CurrentCulture);
@@ -36,10 +40,10 @@ namespace Bellabex.Modules.Weather
             dispatcherTimer.Interval = new TimeSpan(0, 0, 0, 1);
             dispatcherTimer.Start();
 
-            // The static LocaleChanged event holds this handler only while the control is loaded.
-            this.Loaded += (sender, args) => Dymbrary.Localization.ResourceManagerService.LocaleChanged += OnLocaleChanged;
+            // The static LocaleChanged event and the timer hold this control only while it is loaded.
+            this.Loaded += (sender, args) => { Dymbrary.Localization.ResourceManagerService.LocaleChanged += OnLocaleChanged; _dateTimer.Start(); };
 
-            this.Unloaded += (sender, args) => Dymbrary.Localization.ResourceManagerService.LocaleChanged -= OnLocaleChanged;
+            this.Unloaded += (sender, args) => { Dymbrary.Localization.ResourceManagerService.LocaleChanged -= OnLocaleChanged; _dateTimer.Stop(); };
         }
 
         private void OnLocaleChanged(object sender, Dymbrary.Localization.LocaleChangedEventArgs e)

@@ -13,6 +13,8 @@ namespace Bellabex.Modules.Weather
 
         private TextBlock _date = null;
 
+        private DispatcherTimer _dateTimer;
+
         static WeatherTile()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(WeatherTile),
@@ -34,7 +36,9 @@ namespace Bellabex.Modules.Weather
             _date = Template.FindName("Date", this) as TextBlock;
 
             _date.Text = DateTime.Now.ToString("dddd dd MMMM", CultureInfo.CurrentCulture);
-            var dispatcherTimer = new DispatcherTimer();
+            // A template applied again replaces the timer of the previous one.
+            _dateTimer?.Stop();
+            var dispatcherTimer = _dateTimer = new DispatcherTimer();
             // Runs every second, so the date follows midnight. ToTitleCase capitalises the
             // lowercase day and month names some cultures give.
             dispatcherTimer.Tick += (sender, args) =>
@@ -45,11 +49,11 @@ namespace Bellabex.Modules.Weather
             dispatcherTimer.Interval = new TimeSpan(0, 0, 0, 1);
             dispatcherTimer.Start();
 
-            // The static event holds this handler only while the tile is loaded, so an unloaded
-            // tile is not kept referenced by it.
-            this.Loaded += (sender, args) => ResourceManagerService.LocaleChanged += OnLocaleChanged;
+            // The static event and the timer hold this tile only while it is loaded, so an unloaded
+            // tile is not kept referenced by them.
+            this.Loaded += (sender, args) => { ResourceManagerService.LocaleChanged += OnLocaleChanged; _dateTimer.Start(); };
 
-            this.Unloaded += (sender, args) => ResourceManagerService.LocaleChanged -= OnLocaleChanged;
+            this.Unloaded += (sender, args) => { ResourceManagerService.LocaleChanged -= OnLocaleChanged; _dateTimer.Stop(); };
         }
 
         private void OnLocaleChanged(object sender, Dymbrary.Localization.LocaleChangedEventArgs e)

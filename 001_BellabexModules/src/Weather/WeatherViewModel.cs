@@ -193,8 +193,8 @@ namespace Bellabex.Modules.Weather
                 forecastWeather.DayOfWeek = forecastWeather.DayOfWeek.Substring(0, 3).ToUpper();
                 forecastWeather.CurrentCulture = ResourceManagerService.CurrentLocale;
 
-                // Only the Add is marshalled to the UI thread, because the collection is bound to
-                // the view.
+                // The Add, like the removal below, is marshalled to the UI thread, because the
+                // collection is bound to the view.
                 Application.Current.Dispatcher.Invoke(() => ForecastWeathers.Add(forecastWeather));
 
                 date = date.AddDays(1);
@@ -210,8 +210,8 @@ namespace Bellabex.Modules.Weather
             CurrentWeather.High = ForecastWeathers[0].High;
             CurrentWeather.Low = ForecastWeathers[0].Low;
 
-            // remove extra row
-            ForecastWeathers.RemoveAt(0);
+            // remove extra row, on the UI thread like the adds
+            Application.Current.Dispatcher.Invoke(() => ForecastWeathers.RemoveAt(0));
         }
 
         /// <summary>

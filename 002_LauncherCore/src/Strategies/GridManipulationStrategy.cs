@@ -54,8 +54,8 @@ namespace Launcher.Core.Strategies
 
                 var container = ItemsControl.ItemContainerGenerator.ContainerFromItem(Data.CurrentCategory) as FrameworkElement;
 
-                // Before the container is generated nothing is set up, and _translate stays null
-                // for the handlers below.
+                // Before the container is generated nothing is set up and IsInitialized stays
+                // false, so the caller starts no gesture or scroll yet.
                 if(container == null)
                     return;
 
@@ -70,6 +70,8 @@ namespace Launcher.Core.Strategies
                 ItemsControl.RenderTransform = new TransformGroup();
 
                 (ItemsControl.RenderTransform as TransformGroup).Children.Add(_translate);
+
+                IsInitialized = true;
             }
         }
 
@@ -205,9 +207,8 @@ namespace Launcher.Core.Strategies
             {
                 var middle = _offset / 4;
 
-                // The Y test compares against the X baseline, so it fires whenever _translate.Y
-                // differs from it.
-                if(Math.Abs(_translate.X - _originTranslate) > 0.1 || Math.Abs(_translate.Y - _originTranslate) > 0.1)
+                // Only a strip that moved from its X baseline scrolls; a tap leaves it in place.
+                if(Math.Abs(_translate.X - _originTranslate) > 0.1)
                 {
                     if(Data.Categories != null && Data.CurrentCategory != null)
                     {
@@ -226,9 +227,9 @@ namespace Launcher.Core.Strategies
                             ScrollToIndex(i);
                         }
 
-                        // Clears the flag on the newly current category only, since ScrollToIndex
-                        // has already switched it.
-                        foreach(var appModel in Data.CurrentCategory.Applications)
+                        // Clears the flag on the category the drag started on, the one whose tiles
+                        // ManipulationDelta marked; ScrollToIndex has already switched the current one.
+                        foreach(var appModel in Data.Categories[i].Applications)
                         {
                             appModel.IsManipulated = false;
                         }

@@ -54,8 +54,8 @@ namespace Launcher.Core.Strategies
 
                 var container = ItemsControl.ItemContainerGenerator.ContainerFromItem(Data.CurrentCategory) as FrameworkElement;
 
-                // Before the container is generated nothing is set up, and _translate stays null
-                // for the handlers below.
+                // Before the container is generated nothing is set up and IsInitialized stays
+                // false, so the caller starts no gesture or scroll yet.
                 if(container == null)
                     return;
 
@@ -69,6 +69,8 @@ namespace Launcher.Core.Strategies
                 ItemsControl.RenderTransform = new TransformGroup();
 
                 (ItemsControl.RenderTransform as TransformGroup).Children.Add(_translate);
+
+                IsInitialized = true;
             }
         }
 
@@ -82,7 +84,7 @@ namespace Launcher.Core.Strategies
             }
 
             // Checks to see if the card has moved
-            if (Math.Abs(e.CumulativeManipulation.Translation.X) > DataWrapper.TapTolerance &&
+            if (Math.Abs(e.CumulativeManipulation.Translation.X) > DataWrapper.TapTolerance ||
                 Math.Abs(e.CumulativeManipulation.Translation.Y) > DataWrapper.TapTolerance)
             {
                 if(_currentCategory != null)
@@ -200,9 +202,8 @@ namespace Launcher.Core.Strategies
             // Same quarter-page rule as the live threshold, e.g. 100 for a 400-wide page.
             var middle = _offset / 4;
 
-            // The Y test compares against the X baseline, so it fires whenever _translate.Y
-            // differs from it.
-            if(Math.Abs(_translate.X - _originTranslate) > 0.1 || Math.Abs(_translate.Y - _originTranslate) > 0.1)
+            // Only a strip that moved from its X baseline scrolls; a tap leaves it in place.
+            if(Math.Abs(_translate.X - _originTranslate) > 0.1)
             {
                 if(Data.Categories != null && Data.CurrentCategory != null)
                 {
@@ -221,9 +222,9 @@ namespace Launcher.Core.Strategies
                         ScrollToIndex(i);
                     }
 
-                    // Clears the flag on the newly current category only, since ScrollToIndex has
-                    // already switched it.
-                    foreach(var appModel in Data.CurrentCategory.Applications)
+                    // Clears the flag on the category the drag started on, the one whose tiles
+                    // ManipulationDelta marked; ScrollToIndex has already switched the current one.
+                    foreach(var appModel in Data.Categories[i].Applications)
                     {
                         appModel.IsManipulated = false;
                     }

@@ -41,8 +41,8 @@ namespace Launcher.Core.Strategies {
 
             var container = this.ItemsControl.ItemContainerGenerator.ContainerFromItem(this.Data.CurrentCategory) as FrameworkElement;
 
-            // If the container is not yet generated, this returns with _translate still null, and
-            // later manipulation handlers dereference it.
+            // If the container is not yet generated, this returns with _translate still null and
+            // IsInitialized false, so the caller starts no gesture or scroll yet.
             if (container == null)
                 return;
 
@@ -54,6 +54,7 @@ namespace Launcher.Core.Strategies {
             _threshold = _offset / 4;
             ItemsControl.RenderTransform = new TransformGroup();
             (ItemsControl.RenderTransform as TransformGroup).Children.Add(_translate);
+            IsInitialized = true;
         }
 
         public override void ManipulationDelta(ManipulationDeltaEventArgs e) {
@@ -224,7 +225,7 @@ namespace Launcher.Core.Strategies {
                 // A vertical gesture that moved less than 0.1 px triggers no scroll. Otherwise the
                 // same quarter-height threshold as during the drag picks the previous category,
                 // the next one, or a snap back to the current one.
-                if ((Data.Categories != null) && (Data.CurrentCategory != null) && (Math.Abs(_translate.X - _originTranslate) > 0.1 || (Math.Abs(_translate.Y - _originTranslate) > 0.1))) {
+                if ((Data.Categories != null) && (Data.CurrentCategory != null) && (Math.Abs(_translate.Y - _originTranslate) > 0.1)) {
             int val = Data.Categories.IndexOf(Data.CurrentCategory);
             if (_translate.Y - _originTranslate > _thresholdTime) {
                 ScrollToIndex(val - 1);

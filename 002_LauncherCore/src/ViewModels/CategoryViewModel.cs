@@ -133,10 +133,12 @@ namespace Launcher.Core.ViewModels
         
         /// <summary>
         /// Wraps around at both ends: with 3 programs, LEFT from index 0 goes to 2 and RIGHT from 2
-        /// goes to 0.
+        /// goes to 0. A category with no program has nowhere to go.
         /// </summary>
         public void OnApplicationNavigation(EDirection eDirection)
         {
+            if (Applications.Count == 0)
+                return;
             var indexOf = Applications.IndexOf(CurrentApplication);
             int newIndex;
             if (eDirection == EDirection.LEFT)

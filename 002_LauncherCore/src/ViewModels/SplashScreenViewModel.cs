@@ -60,7 +60,7 @@ namespace Launcher.Core.ViewModels
 			if (!Directory.Exists(DefaultDirectory + "SpecialEffects"))
 			{
 				var tempFolder = Path.Combine(Path.GetTempPath(), PackageId);
-				var dataUrl = new Uri("http://downloads.vendor.example/specialeffects.dym");
+				var dataUrl = new Uri("https://downloads.vendor.example/specialeffects.dym");
 				var target = tempFolder + "\\specialeffects.dym";
 				using (var wc = new WebClient())
 				{
@@ -72,7 +72,8 @@ namespace Launcher.Core.ViewModels
 							Directory.CreateDirectory(target2);
 							GzipManager.ExtractZipFile(tempFolder + "\\specialeffects.dym", tempFolder + "\\specialeffects\\");
 
-							Directory.Move(tempFolder + "\\specialeffects\\data\\", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\SpecialEffects");
+							if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\SpecialEffects"))
+								Directory.Move(tempFolder + "\\specialeffects\\data\\", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\SpecialEffects");
 							Directory.Move(tempFolder + "\\specialeffects\\app\\", DefaultDirectory + "\\SpecialEffects");
 						}
 					};
@@ -125,15 +126,15 @@ namespace Launcher.Core.ViewModels
 
 			if (!Directory.Exists(DefaultDirectory + "Weather"))
 			{
-				items.Enqueue(new Tuple<Uri, string>(new Uri("http://downloads.vendor.example/weather.dym"), Path.Combine(Path.GetTempPath(), PackageId) + "\\weather.dym"));
+				items.Enqueue(new Tuple<Uri, string>(new Uri("https://downloads.vendor.example/weather.dym"), Path.Combine(Path.GetTempPath(), PackageId) + "\\weather.dym"));
 			}
 			if (!Directory.Exists(DefaultDirectory + "BookReader"))
 			{
-				items.Enqueue(new Tuple<Uri, string>(new Uri("http://downloads.vendor.example/bookreader.dym"), Path.Combine(Path.GetTempPath(), PackageId) + "\\bookreader.dym"));
+				items.Enqueue(new Tuple<Uri, string>(new Uri("https://downloads.vendor.example/bookreader.dym"), Path.Combine(Path.GetTempPath(), PackageId) + "\\bookreader.dym"));
 			}
 			if (!Directory.Exists(DefaultDirectory + "ImageViewer"))
 			{
-				items.Enqueue(new Tuple<Uri, string>(new Uri("http://downloads.vendor.example/imageviewer.dym"), Path.Combine(Path.GetTempPath(), PackageId) + "\\imageviewer.dym"));
+				items.Enqueue(new Tuple<Uri, string>(new Uri("https://downloads.vendor.example/imageviewer.dym"), Path.Combine(Path.GetTempPath(), PackageId) + "\\imageviewer.dym"));
 			}
 
 			using (WebClient client = new WebClient())
@@ -155,6 +156,9 @@ namespace Launcher.Core.ViewModels
 						System.Threading.Tasks.Task.Run(() => ExtractData()).ContinueWith(task => System.Threading.Tasks.Task.Run(new System.Action(() =>
 						{
 							OnLaunchRequested();
+							// A failed install is told on the main window, which the launch has opened.
+							if (task.IsFaulted)
+								Helpers.LauncherAggregator.Instance.GetEvent<Events.PopupEvent>().Publish(new Events.PopupEventArgs { Message = Resources.SplashScreenMessage.Update_Failed });
 						})));
 					}
 				};
@@ -181,31 +185,34 @@ namespace Launcher.Core.ViewModels
 		{
 			var target = Path.Combine(Path.GetTempPath(), PackageId);
 
-			if (File.Exists(target + "\\weather.dym"))
+			if (File.Exists(target + "\\weather.dym") && !Directory.Exists(DefaultDirectory + "Weather"))
 			{
 				var target2 = Path.Combine(Path.GetTempPath(), PackageId) + "\\weather";
 				Directory.CreateDirectory(target2);
 				GzipManager.ExtractZipFile(target + "\\weather.dym", target + "\\weather\\");
 
-				Directory.Move(target + "\\weather\\data\\", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\Weather");
+				if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\Weather"))
+					Directory.Move(target + "\\weather\\data\\", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\Weather");
 				Directory.Move(target + "\\weather\\app\\", DefaultDirectory + "\\Weather");
 			}
-			if (File.Exists(target + "\\bookreader.dym"))
+			if (File.Exists(target + "\\bookreader.dym") && !Directory.Exists(DefaultDirectory + "BookReader"))
 			{
 				var target2 = Path.Combine(Path.GetTempPath(), PackageId) + "\\bookreader";
 				Directory.CreateDirectory(target2);
 				GzipManager.ExtractZipFile(target + "\\bookreader.dym", target + "\\bookreader\\");
 
-				Directory.Move(target + "\\bookreader\\data\\", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\BookReader");
+				if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\BookReader"))
+					Directory.Move(target + "\\bookreader\\data\\", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\BookReader");
 				Directory.Move(target + "\\bookreader\\app\\", DefaultDirectory + "\\BookReader");
 			}
-			if (File.Exists(target + "\\imageviewer.dym"))
+			if (File.Exists(target + "\\imageviewer.dym") && !Directory.Exists(DefaultDirectory + "ImageViewer"))
 			{
 			    var target2 = Path.Combine(Path.GetTempPath(), PackageId) + "\\imageviewer";
 			    Directory.CreateDirectory(target2);
 			    GzipManager.ExtractZipFile(target + "\\imageviewer.dym", target + "\\imageviewer\\");
 
-			    Directory.Move(target + "\\imageviewer\\data\\", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\ImageViewer");
+			    if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\ImageViewer"))
+			        Directory.Move(target + "\\imageviewer\\data\\", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\LauncherV2\\ImageViewer");
 			    Directory.Move(target + "\\imageviewer\\app\\", DefaultDirectory + "\\ImageViewer");
 			}
 			DownloadProgress = 0;

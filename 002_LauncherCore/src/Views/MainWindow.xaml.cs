@@ -87,7 +87,13 @@ namespace Launcher.Core.Views
             if (!ViewModel.Categories.Contains(ViewModel.CurrentCategory))
                 ViewModel.CurrentCategory = ViewModel.Categories[0];
             _strategy.Initialize(ViewModel, CategoriesControl);
-            _strategy.ScrollToIndex(ViewModel.Categories.IndexOf(ViewModel.CurrentCategory));
+            // Without the current category's container the strategy sets nothing up, and takes no
+            // gesture until a later ShowCategories finds it.
+            _strategyStarted = _strategy.IsInitialized;
+            if (_strategyStarted)
+                _strategy.ScrollToIndex(ViewModel.Categories.IndexOf(ViewModel.CurrentCategory));
+            else
+                UpdateArrows();
         }
 
         private void UpdateArrows()

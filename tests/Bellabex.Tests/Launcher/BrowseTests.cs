@@ -46,6 +46,11 @@ namespace Bellabex.Tests.Launcher
 
             category.OnApplicationNavigation(EDirection.RIGHT);
             Assert.Same(category.Applications[1], category.CurrentApplication);
+
+            var empty = Category();
+            empty.OnApplicationNavigation(EDirection.LEFT);
+            empty.OnApplicationNavigation(EDirection.RIGHT);
+            Assert.Null(empty.CurrentApplication);
         }
 
         [Fact]
@@ -69,6 +74,7 @@ namespace Bellabex.Tests.Launcher
             var empty = Category();
             empty.Initialize();
             empty.Enable();
+            empty.SelectionChangedCommand.Execute(null);
             Assert.Null(empty.CurrentApplication);
         }
 

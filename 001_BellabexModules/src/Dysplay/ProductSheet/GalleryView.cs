@@ -179,9 +179,10 @@ namespace Bellabex.Modules.Dysplay.ProductSheet {
         public void HandleMiniTap(Point screenPosition, IInputElement manipulationContainer) {
             var tapPointInImages = screenPosition.Y;
             // Only the Y coordinate is compared. If several bounds contain the point, the last
-            // match wins.
+            // match wins. Thumbnails without a generated container are not on screen.
             foreach (var item in lbMini.Items) {
                 var container = lbMini.ItemContainerGenerator.ContainerFromItem(item) as FrameworkElement;
+                if (container == null) continue;
                 var containerRect = container.TransformToVisual(manipulationContainer as Visual)
                     .TransformBounds(new Rect(0, 0, container.ActualWidth, container.ActualHeight));
                 if (tapPointInImages >= containerRect.Top && tapPointInImages <= containerRect.Bottom) {
@@ -268,8 +269,8 @@ namespace Bellabex.Modules.Dysplay.ProductSheet {
             double offset = 0;
             // The strip scrolls only when the thumbnail lies outside the compared range. Below it,
             // a 50-unit margin is added. The result is clamped at zero.
-            if (itemBounds.Value.Bottom >= _scrollViewer.VerticalOffset + _scrollViewer.ScrollableHeight) {
-                offset = Math.Max(0, itemBounds.Value.Bottom- _scrollViewer.ScrollableHeight +50);
+            if (itemBounds.Value.Bottom >= _scrollViewer.VerticalOffset + _scrollViewer.ViewportHeight) {
+                offset = Math.Max(0, itemBounds.Value.Bottom- _scrollViewer.ViewportHeight +50);
             } else if (itemBounds.Value.Top <= _scrollViewer.VerticalOffset) {
                 offset = Math.Max(0, itemBounds.Value.Top);
             } else {

@@ -133,7 +133,7 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
         }
 
         /// <summary>
-        /// A null list leaves Photos unset and the photo count at zero. The initial arrow state
+        /// A null list gives an empty Photos and a photo count of zero. The initial arrow state
         /// matches index 0: top enabled, bottom disabled.
         /// </summary>
         public GalleryViewModel(List<MediaModel> medias)
@@ -141,6 +141,8 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
             if (medias != null) {
                 Photos = new ObservableCollection<MediaModel>(medias);
                 _photoCount = medias.Count;
+            } else {
+                Photos = new ObservableCollection<MediaModel>();
             }
             _currentPhoto = 0;
 
@@ -211,7 +213,7 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
                 else if (value < 0) _currentPhoto = _photoCount - 1;
                 else _currentPhoto = value;
                 OnPropertyChanged("PreviousPhoto");
-                OnPropertyChanged("CurrentPhoto");
+                OnPropertyChanged("NextPhoto");
                 OnPropertyChanged("CurrentPhotoNumber");
             }
         }
@@ -260,9 +262,9 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
 
         public void SendDisplayEvent()
         {
-            // Nothing is published until SetEventAggregator has supplied an aggregator. The media
-            // sent is the one at SelectedItemIndex.
-            if(_eventAggregator!=null)
+            // Nothing is published until SetEventAggregator has supplied an aggregator, nor while no
+            // item is selected. The media sent is the one at SelectedItemIndex.
+            if(_eventAggregator!=null && SelectedItemIndex >= 0)
             _eventAggregator.GetEvent<Events.DisplayImageEvent>().Publish(new Events.DisplayImageEventArgs {Sender = this, Media = Photos[SelectedItemIndex]});
                 
         }

@@ -216,7 +216,7 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
         {
             try
             {
-                var smtpClient = new SmtpClient
+                using var smtpClient = new SmtpClient
                 {
                     Host = SmtpHost,
                     Port = SmtpPort,
@@ -236,7 +236,7 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
                     }
 
                     // The visitor's own address is the sender, so replies go straight to them.
-                    var mailMessage = new MailMessage
+                    using var mailMessage = new MailMessage
                     {
                         From = new MailAddress(text, "Bellabex"),
                         Subject = MailSubject,

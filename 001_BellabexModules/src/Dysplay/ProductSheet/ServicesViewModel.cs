@@ -25,7 +25,7 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
         public string HtmlFile
         {
             get { return _htmlFile; }
-            set { _htmlFile = value; OnPropertyChanged("HtmlFile"); }
+            set { _htmlFile = value; OnPropertyChanged("HtmlFile"); OnPropertyChanged("HasFeatures"); }
         }
 
         private WeakReference _weakHtml = new WeakReference(null);

@@ -66,7 +66,7 @@ namespace Bellabex.Modules.Dysplay.VideoPlayer {
                     // IsPlayingVideo stays true for both Play and Pause and is false only for
                     // Stop.
                     IsPlayingVideo = !IsStopped;
-                    OnPropertyChanged("State");
+                    OnPropertyChanged("MediaState");
                     OnPropertyChanged("IsStopped");
                     OnPropertyChanged("IsPlaying");
                     OnPropertyChanged("IsPaused");

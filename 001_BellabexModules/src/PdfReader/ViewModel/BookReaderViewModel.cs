@@ -72,15 +72,17 @@ namespace Bellabex.Modules.PdfReader.ViewModel
         }
 
         /// <summary>
-        /// Entries before start are skipped. A start at or past the array length adds no pages and
-        /// leaves the size unchanged.
+        /// Entries before start are skipped, and so are files that are not images. A start at or
+        /// past the array length adds no pages and leaves the size unchanged.
         /// </summary>
         public void PopulateReader(String[] pathFiles, int start)
         {
             for (int i = start; i < pathFiles.Length; i++)
             {
                 var uri = new Uri(pathFiles[i]);
-                var bitmapImage = new BitmapImage(uri);
+                BitmapImage bitmapImage;
+                try { bitmapImage = new BitmapImage(uri); }
+                catch (NotSupportedException) { continue; }
 
                 var image = new Image
                 {

@@ -24,7 +24,8 @@ namespace Bellabex.Modules.SplashScreen.Views
         public SplashScreen()
         {
             InitializeComponent();
-            Draggable.MouseDown += (s, args) => DragMove();
+            // DragMove works only while the left button is down.
+            Draggable.MouseDown += (s, args) => { if (args.LeftButton == System.Windows.Input.MouseButtonState.Pressed) DragMove(); };
         }
 
         private bool _animating;

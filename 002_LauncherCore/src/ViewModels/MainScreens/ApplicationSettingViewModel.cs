@@ -164,6 +164,7 @@ namespace Launcher.Core.ViewModels.MainScreens
                 // only one clash.
                 for (var i = 0; i < totalApplication; i++)
                 {
+                    exist = false;
                     foreach (var categoryViewModel in Categories)
                     {
                         foreach (var applicationViewModel in categoryViewModel.Applications)
