@@ -8,7 +8,7 @@ using Xunit;
 namespace Bellabex.Tests.Launcher
 {
     /// <summary>
-    /// L2 and L6: moving through a category's programs, which tile a tap may start, and the
+    /// Moving through a category's programs, which tile a tap may start, and the
     /// language switch.
     /// </summary>
     public class BrowseTests : LauncherTest

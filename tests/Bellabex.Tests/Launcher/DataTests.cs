@@ -10,7 +10,7 @@ using Xunit;
 namespace Bellabex.Tests.Launcher
 {
     /// <summary>
-    /// L8 and L5: saved categories, names and programs come back; saving checks each field;
+    /// Saved categories, names and programs come back; saving checks each field;
     /// deleting a program saves without it.
     /// </summary>
     public class DataTests : LauncherTest

@@ -11,7 +11,7 @@ using Xunit;
 namespace Bellabex.Tests.Launcher
 {
     /// <summary>
-    /// L3: a tap on an enabled, not dragged tile starts its program; a failure shows a popup.
+    /// A tap on an enabled, not dragged tile starts its program; a failure shows a popup.
     /// </summary>
     public class LaunchTests : LauncherTest
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Bellabex.Tests.Launcher
 {
     /// <summary>
-    /// L1 and L4: the licence server's refusal leaves the launcher in demo mode.
+    /// The licence server's refusal leaves the launcher in demo mode.
     /// </summary>
     public class LicenceTests : LauncherTest
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Bellabex.Tests.Modules
 {
     /// <summary>
-    /// M5: the zoom publishes the selected item, and nothing while none is; a new current photo
+    /// The zoom publishes the selected item, and nothing while none is; a new current photo
     /// refreshes the photos on either side.
     /// </summary>
     public class GalleryTests

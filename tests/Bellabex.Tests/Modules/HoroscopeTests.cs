@@ -9,7 +9,7 @@ using Xunit;
 namespace Bellabex.Tests.Modules
 {
     /// <summary>
-    /// M3: today's twelve signs come from the cache file where the module looks for it, and a sign
+    /// Today's twelve signs come from the cache file where the module looks for it, and a sign
     /// is selected by its symbol.
     /// </summary>
     public class HoroscopeTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace Bellabex.Tests.Modules
 {
     /// <summary>
-    /// M8: the request is mailed through the set server to every recipient, the visitor in blind
+    /// The request is mailed through the set server to every recipient, the visitor in blind
     /// copy when asked.
     /// </summary>
     public class MailTests

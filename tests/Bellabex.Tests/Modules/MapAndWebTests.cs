@@ -9,7 +9,7 @@ namespace Bellabex.Tests.Modules
     public class BingMapTests
     {
         /// <summary>
-        /// M10: the map starts at its default centre and zoom, and Reset brings it back.
+        /// The map starts at its default centre and zoom, and Reset brings it back.
         /// </summary>
         [Fact]
         public void Reset_RestoresStartingCentreAndZoom()
@@ -30,7 +30,7 @@ namespace Bellabex.Tests.Modules
     }
 
     /// <summary>
-    /// M11: a link tile hands its address to its host on touch and knows its own pages; the render
+    /// A link tile hands its address to its host on touch and knows its own pages; the render
     /// process reports whether the focused node is editable.
     /// </summary>
     public class WebbrowserTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace Bellabex.Tests.Modules
 {
     /// <summary>
-    /// M2: the widget's buttons move between its panels; the feed fills the widget and a failed
+    /// The widget's buttons move between its panels; the feed fills the widget and a failed
     /// read shows the loader.
     /// </summary>
     public class SnowWeatherTests

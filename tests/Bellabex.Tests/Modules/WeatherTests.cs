@@ -5,7 +5,7 @@ using Xunit;
 namespace Bellabex.Tests.Modules
 {
     /// <summary>
-    /// M1: wind directions read as the nearest of sixteen compass points, 360° folding back to N.
+    /// Wind directions read as the nearest of sixteen compass points, 360° folding back to N.
     /// </summary>
     public class WeatherTests
     {
