@@ -166,9 +166,9 @@ namespace Bellabex.Modules
             volumeOff.TouchDown += Volume_OnTouchDown;
 
             // The handler seeks on release or when the touch leaves the slider, not on press.
-            _videoSlider.TouchUp += VideoSliderOnTouchDown;
-            _videoSlider.TouchLeave += VideoSliderOnTouchDown;
-            _videoSlider.ManipulationStarting += VideoSlider_OnManipulationDelta;
+            _videoSlider.TouchUp += VideoSliderOnTouchUp;
+            _videoSlider.TouchLeave += VideoSliderOnTouchUp;
+            _videoSlider.ManipulationStarting += VideoSlider_OnManipulationStarting;
             _videoSlider.ManipulationDelta += VideoSlider_OnManipulationDelta;
             _videoSlider.ManipulationCompleted += VideoSlider_OnManipulationCompleted;
             _videoSlider.ManipulationInertiaStarting += VideoSlider_OnManipulationInertiaStarting;
@@ -246,7 +246,7 @@ namespace Bellabex.Modules
             _timerVideoTime.Stop();
         }
 
-        private void VideoSliderOnTouchDown(object sender, TouchEventArgs touchEventArgs)
+        private void VideoSliderOnTouchUp(object sender, TouchEventArgs touchEventArgs)
         {
             // _totalTime stays zero until media with a positive duration has opened, so early
             // releases do nothing.
@@ -341,7 +341,7 @@ namespace Bellabex.Modules
         /// Skipped if already handled. Otherwise manipulation coordinates become relative to the
         /// whole player.
         /// </summary>
-        private void VideoSlider_OnManipulationDelta(object sender, ManipulationStartingEventArgs e)
+        private void VideoSlider_OnManipulationStarting(object sender, ManipulationStartingEventArgs e)
         {
             if (e.Handled == true)
                 return;

@@ -147,26 +147,26 @@ namespace Bellabex.Modules.Weather
                 ConditionCode = xCondition.Attribute("code").Value
             };
 
-            double intPressure;
+            double pressure;
             // Converts inches of mercury to millibars and floors the result, e.g. 30.0 becomes
             // 1015 mb. The en-US culture keeps "." as the decimal separator whatever the UI
             // culture is.
-            CurrentWeather.Pressure = double.TryParse(xAtmosphere.Attribute("pressure").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out intPressure) ? Math.Floor(intPressure * 33.8638866667) + " mb" : "N/A";
+            CurrentWeather.Pressure = double.TryParse(xAtmosphere.Attribute("pressure").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out pressure) ? Math.Floor(pressure * 33.8638866667) + " mb" : "N/A";
 
-            double intChill;
+            double chill;
             // Converts Fahrenheit to Celsius with Floor, not rounding: 50 becomes 10°, 33 becomes
             // 0°, 20 becomes -7°.
-            CurrentWeather.Chill = double.TryParse(xWind.Attribute("chill").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out intChill) ? Math.Floor((intChill - 32) / 1.8) + "°" : "N/A";
+            CurrentWeather.Chill = double.TryParse(xWind.Attribute("chill").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out chill) ? Math.Floor((chill - 32) / 1.8) + "°" : "N/A";
 
-            double intDirection;
-            CurrentWeather.Direction = double.TryParse(xWind.Attribute("direction").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out intDirection) ? DegToCompass(intDirection) : "N/A";
+            double direction;
+            CurrentWeather.Direction = double.TryParse(xWind.Attribute("direction").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out direction) ? DegToCompass(direction) : "N/A";
 
-            double intWind;
+            double windSpeed;
             // Converts mph to km/h and floors the result, e.g. 10 becomes 16 km/h.
-            CurrentWeather.Wind = double.TryParse(xWind.Attribute("speed").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out intWind) ? Math.Floor(intWind * 1.609344) + " km/h" : "N/A";
+            CurrentWeather.Wind = double.TryParse(xWind.Attribute("speed").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out windSpeed) ? Math.Floor(windSpeed * 1.609344) + " km/h" : "N/A";
 
-            double intTempC;
-            CurrentWeather.TempC = double.TryParse(xCondition.Attribute("temp").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out intTempC) ? Math.Floor((intTempC - 32) / 1.8) + "°" : "N/A";
+            double temperature;
+            CurrentWeather.TempC = double.TryParse(xCondition.Attribute("temp").Value, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out temperature) ? Math.Floor((temperature - 32) / 1.8) + "°" : "N/A";
 
             CurrentWeather.Condition = WeatherResources.ResourceManager.GetObject("Code_" + CurrentWeather.ConditionCode, CultureInfo.CurrentCulture).ToString();
             CurrentWeather.DayOfWeek = char.ToUpper(CurrentWeather.DayOfWeek[0]) + CurrentWeather.DayOfWeek.Substring(1);

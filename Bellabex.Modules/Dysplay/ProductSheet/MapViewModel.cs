@@ -107,7 +107,7 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
             IsLockVisible = true;
             DefaultZoom = defaultZoom;
             Markers = new ObservableCollection<MarkerViewModel>();
-            OnSelectionChange = new DelegateCommand<int?>(ExecuteMethod);
+            OnSelectionChange = new DelegateCommand<int?>(SelectContact);
             // With no contacts, Markers stays empty and Location and the selection stay null.
             if (mapContacts != null && mapContacts.Count > 0)
             {
@@ -165,7 +165,7 @@ namespace Bellabex.Modules.Dysplay.ProductSheet
         /// Matches on MapContactId, not the marker Id; a null or unmatched id clears the selection
         /// to null without changing any marker's state.
         /// </summary>
-        void ExecuteMethod(int? selectedItemId)
+        void SelectContact(int? selectedItemId)
         {
             SelectedMapContactViewModel = Markers.ToList().Find(model => (model.Contact.MapContactId == selectedItemId) && (selectedItemId != null));
         }

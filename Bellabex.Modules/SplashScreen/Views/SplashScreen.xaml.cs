@@ -34,7 +34,7 @@ namespace Bellabex.Modules.SplashScreen.Views
         /// Fades the text out over 0.5 s and back in over the next 0.5 s. Raised only for bindings
         /// with NotifyOnTargetUpdated set.
         /// </summary>
-        private void TextBlock_OnSourceUpdated(object sender, DataTransferEventArgs e)
+        private void TextBlock_OnTargetUpdated(object sender, DataTransferEventArgs e)
         {
             // Updates that arrive during a fade still change the text but start no new fade.
             if (_animating) return;

@@ -43,8 +43,8 @@ namespace Launcher.Core.Views.MainScreens
 			_hitBox = Template.FindName("HitBox", this) as Rectangle;
 	        if (_hitBox != null)
 	        {
-		        _hitBox.TouchUp += (sender, args) => HitBox_OnTouchDown();
-		        _hitBox.MouseLeftButtonUp += (sender, args) => HitBox_OnTouchDown();
+		        _hitBox.TouchUp += (sender, args) => HitBox_OnTouchUp();
+		        _hitBox.MouseLeftButtonUp += (sender, args) => HitBox_OnTouchUp();
 	        }
 
 			var applicationList = Template.FindName("ApplicationList", this) as ItemsList;
@@ -54,8 +54,8 @@ namespace Launcher.Core.Views.MainScreens
 				if (_scrollViewer != null)
 				{
 					_scrollViewer.Background = null;
-					_scrollViewer.TouchUp += (sender, args) => HitBox_OnTouchDown();
-					_scrollViewer.MouseLeftButtonUp += (sender, args) => HitBox_OnTouchDown();
+					_scrollViewer.TouchUp += (sender, args) => HitBox_OnTouchUp();
+					_scrollViewer.MouseLeftButtonUp += (sender, args) => HitBox_OnTouchUp();
 					_scrollViewer.ManipulationBoundaryFeedback += UIElement_OnManipulationBoundaryFeedback;
 				}
 			}));
@@ -66,7 +66,7 @@ namespace Launcher.Core.Views.MainScreens
 			_categoriesList = Template.FindName("CategoriesList", this) as ItemsList;
         }
 
-		private void HitBox_OnTouchDown()
+		private void HitBox_OnTouchUp()
 		{
 			Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Render, new Action(Keyboard.ClearFocus));
 			ViewModel.EditorViewModel.CurrentApplication = null;
