@@ -40,7 +40,7 @@ namespace Bellabex.Modules
            DependencyProperty.Register("Source", typeof(string), typeof(MediaPlayer), new PropertyMetadata(default(string)));
         public static readonly DependencyProperty PlayOnLoadedProperty =
             DependencyProperty.Register("PlayOnLoaded", typeof(bool), typeof(MediaPlayer),
-                new PropertyMetadata((false)));
+                new PropertyMetadata(false));
 
         private TimeSpan _totalTime;
         private DispatcherTimer _timerVideoTime;
@@ -354,8 +354,7 @@ namespace Bellabex.Modules
         /// </summary>
         private void VideoSlider_OnManipulationDelta(object sender, ManipulationDeltaEventArgs e)
         {
-            Vector translation = e.DeltaManipulation.Translation;
-            if (Math.Abs(translation.X) > Math.Abs(e.DeltaManipulation.Translation.Y))
+            if (Math.Abs(e.DeltaManipulation.Translation.X) > Math.Abs(e.DeltaManipulation.Translation.Y))
             {
                 IsDragged = true;
 

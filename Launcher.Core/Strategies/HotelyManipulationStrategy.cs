@@ -176,7 +176,7 @@ namespace Launcher.Core.Strategies
             {
                 // Measuring against the main window keeps translations stable while the strip
                 // itself moves.
-                e.ManipulationContainer = (IInputElement)Application.Current.MainWindow;
+                e.ManipulationContainer = Application.Current.MainWindow;
 
                 // Baseline for this gesture; every delta and threshold compares against it.
                 _originTranslate = _translate.X;
@@ -199,9 +199,6 @@ namespace Launcher.Core.Strategies
             if(_horizontalMove == false)
                 return;
 
-            // Same quarter-page rule as the live threshold, e.g. 100 for a 400-wide page.
-            var middle = _offset / 4;
-
             // Only a strip that moved from its X baseline scrolls; a tap leaves it in place.
             if(Math.Abs(_translate.X - _originTranslate) > 0.1)
             {
@@ -209,11 +206,11 @@ namespace Launcher.Core.Strategies
                 {
                     var i = Data.Categories.IndexOf(Data.CurrentCategory);
 
-                    if(_translate.X - _originTranslate > middle)
+                    if(_translate.X - _originTranslate > _threshold)
                     {
                         ScrollToIndex(i - 1);
                     }
-                    else if(_translate.X - _originTranslate < -middle)
+                    else if(_translate.X - _originTranslate < -_threshold)
                     {
                         ScrollToIndex(i + 1);
                     }

@@ -220,17 +220,15 @@ namespace Launcher.Core.Strategies {
                     _currentCategory.LoopPanel_OnManipulationCompleted(_currentCategory.LoopPanel, e);
                 e.Handled = true;
             } else {
-            double _thresholdTime = _offset/ 4;
-
                 // A vertical gesture that moved less than 0.1 px triggers no scroll. Otherwise the
                 // same quarter-height threshold as during the drag picks the previous category,
                 // the next one, or a snap back to the current one.
                 if ((Data.Categories != null) && (Data.CurrentCategory != null) && (Math.Abs(_translate.Y - _originTranslate) > 0.1)) {
             int val = Data.Categories.IndexOf(Data.CurrentCategory);
-            if (_translate.Y - _originTranslate > _thresholdTime) {
+            if (_translate.Y - _originTranslate > _threshold) {
                 ScrollToIndex(val - 1);
             }
-            else if (_translate.Y - _originTranslate < -_thresholdTime) {
+            else if (_translate.Y - _originTranslate < -_threshold) {
                 ScrollToIndex(val + 1);
                 }
             else ScrollToIndex(val);
