@@ -57,11 +57,11 @@ namespace Bellabex.Modules.Horoscope
             // are ignored.
             if (!_isInitialized) return;
             ELanguage language;
-            var output = Dymbrary.Models.ELanguageExtensions.TryParse(e.NewLocale.Name, out language);
+            var parsed = Dymbrary.Models.ELanguageExtensions.TryParse(e.NewLocale.Name, out language);
             // Reads the cached file for today and the new language, such as "20240101-en"; without
             // that file the descriptions stay as they are.
             var cacheFile = Path.GetTempPath() + @"\Bellabex\Hotelly\Horoscope\" + DateTime.Now.ToString("yyyyMMdd") + "-" + language.ToString().ToLower();
-            if (output && File.Exists(cacheFile))
+            if (parsed && File.Exists(cacheFile))
                 GetDescription(XElement.Load(cacheFile));
         }
 
